@@ -1,0 +1,163 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Observer;
+using DG.Tweening;
+using UnityEngine.SceneManagement;
+using UnityEngine.Advertisements;
+
+/// <summary>
+/// Solo score screen. A revive goes through a rewarded video, and the game continues only when the
+/// ad has finished.
+/// </summary>
+public class SingleModeUI : MonoBehaviour
+{
+    [SerializeField]
+    Text m_TextCoin;
+    [SerializeField]
+    Text m_TextScore;
+    [SerializeField]
+    GameObject m_Buttons;
+    [SerializeField]
+    GameObject m_StartButton;
+    [SerializeField]
+    GameObject m_ReviveButton;
+    [SerializeField]
+    GameObject m_TapToStartButton;
+    [SerializeField]
+    GameObject m_NewRecordScore;
+    [SerializeField]
+    Text m_HighScore;
+    [SerializeField]
+    Image m_BgInput;
+    protected ScoreInfo m_ScoreInfo;
+
+
+    public void BackButton()
+    {
+        Singleton<UICommon>.Instance.Loading.Show(()=>
+        {
+            SceneManager.LoadScene("Menu");
+            Singleton<UICommon>.Instance.Loading.Hide(null);
+        });
+        
+    }
+
+    /// <summary>
+    /// Called only when the ad finishes. It resumes play with ReviveGame rather than StartGame, so
+    /// the score is not reset to 0.
+    /// </summary>
+    void ShowAdCompleted()
+    {
+        Singleton<SoundManager>.Instance.PlayMusic(SoundType.BgInGameLocal);
+        m_BgInput.DOKill();
+        m_BgInput.DOFade(0f, 0.5f);
+        this.PostEvent(EventID.ReviveGame);
+        m_TapToStartButton.SetActive(false);
+        m_Buttons.SetActive(false);
+        m_ReviveButton.SetActive(false);
+        m_StartButton.SetActive(false);
+        m_NewRecordScore.gameObject.SetActive(false);
+        m_HighScore.gameObject.SetActive(false);
+    }
+
+    void ShowAdFailed()
+    {
+        Singleton<UICommon>.Instance.Notify.ShowText("Failed. Please try again!", 2f);
+    }
+
+    void ShowAdSkipped()
+    {
+        Singleton<UICommon>.Instance.Notify.ShowText("You skipped ads.", 2f);
+    }
+
+    void Start()
+    {
+        // These callbacks are on a shared singleton, so whichever screen assigned them last
+        // receives the ad results.
+        Singleton<VideoAds>.Instance.onSkipped = ShowAdSkipped;
+        Singleton<VideoAds>.Instance.onFinished = ShowAdCompleted;
+        Singleton<VideoAds>.Instance.onFailed = ShowAdFailed;
+        Singleton<SoundManager>.Instance.SfxMusicStop();
+        m_BgInput.DOFade(0.5f, 0.2f);
+        m_HighScore.gameObject.SetActive(false);
+        m_Buttons.SetActive(true);
+        m_StartButton.SetActive(true);
+        m_ReviveButton.SetActive(false);
+        m_TapToStartButton.SetActive(false);
+        m_NewRecordScore.gameObject.SetActive(false);
+        this.RegisterListener(EventID.GameOver, GameOver);
+        this.RegisterListener(EventID.UpdateScore, UpdateScore);
+    }
+
+    public void StartGame()
+    {
+        Singleton<SoundManager>.Instance.PlayMusic(SoundType.BgInGameLocal);
+        m_BgInput.DOKill();
+        m_BgInput.DOFade(0f, 0.5f);
+        m_HighScore.gameObject.SetActive(false);
+        m_TextScore.text = "0";
+        m_TapToStartButton.SetActive(false);
+        m_Buttons.SetActive(false);
+        m_ReviveButton.SetActive(false);
+        m_StartButton.SetActive(false);
+        m_NewRecordScore.gameObject.SetActive(false);
+        this.PostEvent(EventID.StartGame);
+    }
+
+    public void ReviveGame()
+    {
+        Singleton<VideoAds>.Instance.ShowAd();
+    }
+
+    public void TapToRestart()
+    {
+        Debug.Log("Enter here...");
+        StartGame();
+    }
+
+    public void UpdateScore(object score)
+    {
+        m_ScoreInfo = (ScoreInfo)score;
+        // Convert.ToInt32 throws if the score is outside the int range.
+        int number = System.Convert.ToInt32(m_ScoreInfo.score);
+        m_TextScore.text = number.ToString();
+        m_TextScore.transform.DOScale(1.1f, 0.2f).From();
+    }
+
+    public void GameOver(object obj)
+    {
+        Singleton<UICommon>.Instance.RateUs.CheckIfPromptRateDialogue();
+        Singleton<SoundManager>.Instance.SfxMusicStop();
+        Singleton<SoundManager>.Instance.PlayOneShot(SoundType.EndGame);
+        m_BgInput.DOKill();
+        Singleton<Admob>.Instance.ShowAds();
+        // The 1-second delay lets the end sound and the ad call happen before the buttons and high
+        // score appear.
+        DG.Tweening.DOVirtual.DelayedCall(1f, ()=>{
+            m_BgInput.DOFade(0.5f, 1f);
+            // Revive is offered only when an ad is ready to show, so pressing it should play a
+            // video.
+            if(Advertisement.IsReady())
+            {
+                m_ReviveButton.SetActive(true);
+            }
+            m_Buttons.SetActive(true);
+            m_TapToStartButton.SetActive(true);
+            // The high score is raised only by a strictly greater score. m_ScoreInfo is set by
+            // UpdateScore, so a GameOver that arrives before any score update has nothing to
+            // compare.
+            if(m_ScoreInfo.score > Config.LocalHighScore)
+            {
+                Config.LocalHighScore = m_ScoreInfo.score;
+                m_NewRecordScore.SetActive(true);
+            }
+            m_HighScore.gameObject.SetActive(true);
+            m_HighScore.text = "HIGH SCORE: " + Config.LocalHighScore.ToString();
+        });
+    }
+
+    void OnDestroy()
+    {
+    
+    }
+}

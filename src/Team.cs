@@ -1,0 +1,7 @@
+/// <summary>
+/// Mine is 0, so an unassigned Team field means Mine.
+/// </summary>
+public enum Team
+{
+    Mine, Opponent
+}
