@@ -108,6 +108,7 @@ public class Player : MonoBehaviour
 		m_StackList.Clear();
 		m_StackList.Add(m_PrevCube);
 		m_Count = 0f;
+		m_Score.score = 0;
 		m_Camera.transform.DOMoveY(m_OffsetCameraY, 0.5f).OnComplete(delegate ()
 		{
 			m_Speed = MinSpeed;
@@ -175,9 +176,8 @@ public class Player : MonoBehaviour
 		GameObject go = Instantiate(m_StackCube);
 		m_CurrentCube = go.GetComponent<StackCube>();
 		m_CurrentCube.gameObject.SetActive(false);
-		// m_Count was just incremented from zero or more, so this branch runs only if it started
-		// negative.
-		if (m_Count == 0f)
+		// The round's first block starts the colours again from the base block.
+		if (m_Count == 1f)
 		{
 			m_PrevCube.Color = m_ColorFrom;
 			m_ColorTo = Utils.GetRandomColor();
@@ -232,8 +232,8 @@ public class Player : MonoBehaviour
 
 	private void FallingCube()
 	{
-		// Offset of the moving block from the one below; its size on the moving axis is the width
-		// of the overhang.
+		// DOSize has already moved the kept block halfway toward the tap, so this offset is half
+		// the overhang: twice it is the piece's width, and the piece sits past the edge below.
 		Vector3 distanceVector = m_CurrentCube.Pos - m_PrevCube.Pos;
 
 		GameObject go = Instantiate(m_StackCube);
@@ -248,8 +248,8 @@ public class Player : MonoBehaviour
 		switch (Direction)
 		{
 			case global::Direction.X:
-				// Example: prev width 1 at x 0 and current at x 0.3 gives a 0.6-wide piece at 0 +
-				// 0.5 + 0.3 = 0.8.
+				// Example: prev width 1 at x 0 and a tap at x 0.3 leave the kept block at x 0.15,
+				// which gives a 0.3-wide piece at 0 + 0.5 + 0.15 = 0.65.
 				scale = new Vector3(Mathf.Abs(distanceVector.x) * 2, m_PrevCube.LocalScale.y, m_PrevCube.LocalScale.z);
 				sign = Mathf.Sign(distanceVector.x);
 				pos.x = m_PrevCube.Pos.x + sign * (m_PrevCube.LocalScale.x / 2) + distanceVector.x;

@@ -20,6 +20,9 @@ public class PopupLoading : DotweenPopup
 		m_TextLoading.gameObject.SetActive(enable);
 		m_L1.SetActive(enable);
 		m_L2.SetActive(enable);
+		StopAllCoroutines();
+		if (enable)
+			StartCoroutine(DotAnimation());
 	}
 
 	private void CalculateDot()

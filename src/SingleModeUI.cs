@@ -126,6 +126,7 @@ public class SingleModeUI : MonoBehaviour
 
     public void GameOver(object obj)
     {
+        m_ScoreInfo = (ScoreInfo)obj;
         Singleton<UICommon>.Instance.RateUs.CheckIfPromptRateDialogue();
         Singleton<SoundManager>.Instance.SfxMusicStop();
         Singleton<SoundManager>.Instance.PlayOneShot(SoundType.EndGame);
@@ -143,9 +144,7 @@ public class SingleModeUI : MonoBehaviour
             }
             m_Buttons.SetActive(true);
             m_TapToStartButton.SetActive(true);
-            // The high score is raised only by a strictly greater score. m_ScoreInfo is set by
-            // UpdateScore, so a GameOver that arrives before any score update has nothing to
-            // compare.
+            // The high score is raised only by a strictly greater score, the one GameOver carries.
             if(m_ScoreInfo.score > Config.LocalHighScore)
             {
                 Config.LocalHighScore = m_ScoreInfo.score;

@@ -1,0 +1,4 @@
+public enum AdType
+{
+    Banner, IABBanner, Leaderboard, MediumRectangle, SmartBanner
+}

@@ -1,0 +1,4 @@
+public enum ScreenType
+{
+    LANDSCAPE, PORTRAIT
+}

@@ -1,0 +1,4 @@
+public enum StateAd
+{
+    SHOWING, NOT_VAILABLE
+}
