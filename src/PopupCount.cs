@@ -60,5 +60,7 @@ public class PopupCount : DotweenPopup
 	{
 		m_Count = 0;
 		Show();
+		m_TextCount.text = "" + m_Count;
+		m_TextCount.transform.DOScale(m_TargetScale, m_Speed).SetLoops(number).OnStepComplete(OnStepCountUp).OnComplete(OnCompletedCallback);
 	}
 }

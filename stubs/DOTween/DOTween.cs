@@ -164,6 +164,12 @@ namespace DG.Tweening
             {
                 Tick();
             }
+
+            // The tweens go with the updater that advances them.
+            private void OnDestroy()
+            {
+                m_Tweens.Clear();
+            }
         }
     }
 

@@ -118,9 +118,9 @@ namespace UnityEngine
                 return;
             if (mb.gameObject.IsPrefab || mb.gameObject.m_Destroyed || !mb.gameObject.activeInHierarchy)
                 return;
-            if (!mb.m_Awoken)
+            if (!mb.m_AwakeCalled)
             {
-                mb.m_Awoken = true;
+                mb.m_AwakeCalled = true;
                 Send(mb, "Awake");
             }
             if (mb.isActiveAndEnabled)
@@ -177,7 +177,7 @@ namespace UnityEngine
         static MonoBehaviour[] Behaviours()
         {
             return SceneObjects().SelectMany(go => go.m_Components.OfType<MonoBehaviour>())
-                .Where(mb => !mb.m_Destroyed && mb.m_Awoken && mb.isActiveAndEnabled).ToArray();
+                .Where(mb => !mb.m_Destroyed && mb.m_AwakeCalled && mb.isActiveAndEnabled).ToArray();
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -248,7 +248,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb)
                 {
                     StopCoroutines(mb);
-                    if (mb.m_Awoken)
+                    if (mb.m_AwakeCalled)
                         Send(mb, "OnDestroy");
                 }
                 c.gameObject.m_Components.Remove(c);
@@ -273,14 +273,14 @@ namespace UnityEngine
             Time.frameCount++;
             foreach (MonoBehaviour mb in Behaviours())
             {
-                if (mb.m_Started || !mb.isActiveAndEnabled || mb.m_Destroyed)
+                if (mb.m_StartCalled || !mb.isActiveAndEnabled || mb.m_Destroyed)
                     continue;
-                mb.m_Started = true;
+                mb.m_StartCalled = true;
                 if (Send(mb, "Start") is IEnumerator routine)
                     StartCoroutine(mb, routine);
             }
             foreach (MonoBehaviour mb in Behaviours())
-                if (mb.m_Started && mb.isActiveAndEnabled && !mb.m_Destroyed)
+                if (mb.m_StartCalled && mb.isActiveAndEnabled && !mb.m_Destroyed)
                     Send(mb, "Update");
             foreach (var call in s_Invokes.Where(i => i.time <= s_Time + 1e-4).ToArray())
             {
@@ -413,7 +413,7 @@ namespace UnityEngine
             {
                 bool engine = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
                 foreach (FieldInfo f in t.GetFields(Flags))
-                    if (!f.IsNotSerialized && (engine || f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (!f.Attributes.HasFlag(FieldAttributes.NotSerialized) && (engine || f.IsPublic || f.IsDefined(typeof(SerializeField))))
                         f.SetValue(to, CopyValue(f.GetValue(from), map));
             }
             if (from is Behaviour behaviour)

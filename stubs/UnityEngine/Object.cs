@@ -209,8 +209,8 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool m_Awoken;
-        internal bool m_Started;
+        internal bool m_AwakeCalled;
+        internal bool m_StartCalled;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
