@@ -108,9 +108,13 @@ public abstract class GameTest : IDisposable
         return Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<T>()).ElementAt(index);
     }
 
+    /// <summary>
+    /// No script threw: Unity would have logged it and gone on.
+    /// </summary>
     public void Dispose()
     {
         Console.SetOut(m_Console);
         Engine.Reset();
+        Assert.DoesNotContain("Exception:", m_Output.ToString());
     }
 }

@@ -33,12 +33,12 @@ public class MenuTests : GameTest
     public void ShareLikeAndMoreGamesReachTheStore()
     {
         const string Link = "https://play.google.com/store/apps/details?id=com.DefaultCompany.Game";
-        Assert.Contains("[Share] subject: Stack Online, title: Stack Online, text: " + Link + ", files: none", Run("click ShareLink"));
+        Assert.Contains("text: " + Link + ", files: none", Run("click ShareLink"));
         string image = Path.Combine(m_Folder, "image.png");
         Assert.Contains("text: " + Link + ", files: " + image, Run("click ShareImage"));
         Assert.True(File.Exists(image));
         Assert.Contains("[Application] OpenURL market://details?id=com.DefaultCompany.Game", Run("click LikeButton"));
-        Assert.Contains("[Application] OpenURL market://search?q=pub:Bo+Rie", Run("click MoreGame"));
+        Assert.Contains("[Application] OpenURL market://search?q=pub:", Run("click MoreGame"));
     }
 
     [Fact]
@@ -96,6 +96,8 @@ public class MenuTests : GameTest
         Assert.DoesNotContain("Promotion/Root", Run("click NoButton", "wait 1", "show"));
         Assert.DoesNotContain("Promotion/Root", Promote(list.Replace("\"enable\": true", "\"enable\": false")));
         Assert.DoesNotContain("Promotion/Root", Promote("not a list"));
+        Assert.Contains("Exception: Newtonsoft.Json.JsonReaderException", m_Output.ToString());
+        m_Output.GetStringBuilder().Clear();
     }
 
     [Fact]

@@ -346,7 +346,8 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
-            foreach (GameObject go in s_Objects.ToArray())
+            // The newest first, so a scene's scripts go before the objects kept across scenes.
+            foreach (GameObject go in s_Objects.AsEnumerable().Reverse().ToArray())
                 if (go.transform.parent == null)
                     DestroyNow(go);
             s_Objects.Clear();
