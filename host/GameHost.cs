@@ -109,7 +109,7 @@ public static class GameHost
 
     /// <summary>
     /// Prints the screen: the scene, the music and volume, and each active object with its text,
-    /// sprite and block.
+    /// sprite, or place in the world.
     /// </summary>
     public static void Show()
     {
@@ -125,9 +125,11 @@ public static class GameHost
             Image image = go.GetComponent<Image>();
             if (image != null && image.sprite != null)
                 line += " [" + image.sprite.name + "]";
-            StackCube cube = go.GetComponent<StackCube>();
-            if (cube != null)
-                line += " at " + cube.Pos + " size " + cube.LocalScale;
+            bool cube = go.GetComponent<StackCube>() != null;
+            if (!(go.transform is RectTransform))
+                line += (cube || !go.transform.position.Equals(Vector3.zero) ? " at " + go.transform.position : "")
+                    + (go.transform.localEulerAngles.Equals(Vector3.zero) ? "" : " rotation " + go.transform.localEulerAngles)
+                    + (cube || !go.transform.localScale.Equals(Vector3.one) ? " size " + go.transform.localScale : "");
             Console.WriteLine("  " + line);
         }
     }
