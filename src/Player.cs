@@ -326,10 +326,10 @@ public class Player : MonoBehaviour
 				}
 
 				cale.x = preScale.x + m_AmountRezieWhenPerfect;
-				m_CurrentCube.LocalScale = m_CurrentCube.LocalScale + new Vector3(m_AmountRezieWhenPerfect, 0, 0);
+				m_CurrentCube.LocalScale = m_CurrentCube.LocalScale + new Vector3(Mathf.Min(m_AmountRezieWhenPerfect, 1 - preScale.x), 0, 0);
 
-				// Past width 1 only the part up to 1 is used for the shift, so the block comes
-				// back toward the origin without overshooting.
+				// Past width 1 only the part up to 1 is grown and used for the shift, so the block
+				// comes back toward the origin without overshooting.
 				if (cale.x <= 1)
 					m_CurrentCube.PosX = m_CurrentCube.PosX + m_AmountRezieWhenPerfect / 2 * scaleXY.x;
 				else
@@ -347,7 +347,7 @@ public class Player : MonoBehaviour
 				}
 
 				cale.z = preScale.z + m_AmountRezieWhenPerfect;
-				m_CurrentCube.LocalScale = m_CurrentCube.LocalScale + new Vector3(0, 0, m_AmountRezieWhenPerfect);
+				m_CurrentCube.LocalScale = m_CurrentCube.LocalScale + new Vector3(0, 0, Mathf.Min(m_AmountRezieWhenPerfect, 1 - preScale.z));
 
 				if (cale.z <= 1)
 					m_CurrentCube.PosZ += m_AmountRezieWhenPerfect / 2 * scaleXY.z;

@@ -87,14 +87,14 @@ public abstract class GameTest : IDisposable
     /// Plays frames until the Nth player's sliding block stands offset from the block below on
     /// its axis (as near as a frame allows), then taps for that player.
     /// </summary>
-    protected string Tap(float offset, int player = 1)
+    protected string Tap(float offset, int player = 1, string type = "Player")
     {
-        Player tower = Engine.Objects.SelectMany(go => go.GetComponents<Player>()).Where(p => p.GetType() == typeof(Player)).ElementAt(player - 1);
+        Player tower = Engine.Objects.SelectMany(go => go.GetComponents<Player>()).Where(p => p.GetType().Name == type).ElementAt(player - 1);
         for (int i = 0; i < 600 && tower.IsDead; i++)
             Engine.Frame();
         for (int i = 0; i < 600 && Math.Abs(Offset(tower) - offset) > (float)Scenes.Get(tower, "m_Speed") / 120f; i++)
             Engine.Frame();
-        return Run("press Player.OnPointerDown #" + player);
+        return Run("press " + type + ".OnPointerDown #" + player);
     }
 
     protected static float Offset(Player tower)

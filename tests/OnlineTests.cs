@@ -83,8 +83,10 @@ public class OnlineTests : GameTest
         for (int i = 0; i < 13; i++)
             Tap(0.1f);
         Tap(1.3f);
-        for (int i = 0; i < 3000 && !Find<AIPlayer>().IsDead; i++)
-            Run("wait 1");
+        Run("wait 5");
+        Assert.NotEqual("0", Text("m_OppTextScore"));
+        if (!Find<AIPlayer>().IsDead)
+            Tap(-1.4f, 1, "AIPlayer");
         screen = Run("wait 1.5", "show");
         int opponent = int.Parse(Text("m_OppTextScore"));
         string result = 13 > opponent ? "WIN" : 13 < opponent ? "LOSE" : "DRAW";

@@ -62,6 +62,7 @@ public class PlayTests : GameTest
             Tap(0f);
         StackCube[] blocks = Engine.Objects.Where(go => go.name == "StackCube(Clone)").Select(go => go.GetComponent<StackCube>()).ToArray();
         Assert.Equal(0.8f, blocks[8].LocalScale.x, 4);
+        Assert.Equal(1f, blocks[7].LocalScale.z, 4);
         Color seventh = blocks[6].Color;
         Tap(1.3f);
         Run("wait 1.5", "press SingleModeUI.TapToRestart", "wait 0.6");

@@ -231,6 +231,11 @@ namespace UnityEngine
             return f >= 0f ? 1f : -1f;
         }
 
+        public static float Min(float a, float b)
+        {
+            return Math.Min(a, b);
+        }
+
         public static float Clamp01(float value)
         {
             return value < 0f ? 0f : value > 1f ? 1f : value;
