@@ -414,7 +414,7 @@ namespace UnityEngine
             {
                 bool engine = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
                 foreach (FieldInfo f in t.GetFields(Flags))
-                    if (!f.Attributes.HasFlag(FieldAttributes.NotSerialized) && (engine || f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && (engine || f.IsPublic || f.IsDefined(typeof(SerializeField))))
                         f.SetValue(to, CopyValue(f.GetValue(from), map));
             }
             if (from is Behaviour behaviour)
