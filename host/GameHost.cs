@@ -27,10 +27,10 @@ public static class GameHost
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0 || words[0].StartsWith("#"))
             return;
-        int index = words.Length > 1 && words[^1].StartsWith("#") ? int.Parse(words[^1].Substring(1)) - 1 : 0;
         string[] args = words.Skip(1).Where(w => !w.StartsWith("#")).ToArray();
         try
         {
+            int index = words.Length > 1 && words[^1].StartsWith("#") ? int.Parse(words[^1].Substring(1)) - 1 : 0;
             switch (words[0])
             {
                 case "load":
@@ -57,7 +57,7 @@ public static class GameHost
                     break;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is InvalidOperationException)
         {
             Console.WriteLine("Can't do: " + line + " (" + e.Message + ")");
         }

@@ -320,15 +320,17 @@ namespace UnityEngine
         {
             string name = s_PendingScene;
             s_PendingScene = null;
+            if (!Scenes.TryGetValue(name, out Action build))
+            {
+                Debug.LogError("Scene '" + name + "' couldn't be loaded: the host builds no scene of that name.");
+                return;
+            }
             foreach (GameObject go in s_Objects.ToArray())
                 if (go.transform.parent == null && go.m_Scene != PersistentScene)
                     DestroyNow(go);
             ActiveScene = ++s_SceneCount;
             SceneName = name;
-            if (Scenes.TryGetValue(name, out Action build))
-                Build(build);
-            else
-                Debug.LogError("Scene '" + name + "' couldn't be loaded: the host builds no scene of that name.");
+            Build(build);
         }
 
         /// <summary>
