@@ -140,10 +140,6 @@ namespace UnityEngine
         public string url { get; private set; }
         public string error { get; private set; }
         public byte[] bytes { get; private set; } = new byte[0];
-        public bool isDone
-        {
-            get { return true; }
-        }
 
         public WWW(string url)
         {
