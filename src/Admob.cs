@@ -169,10 +169,12 @@ public class Admob : Singleton<Admob> {
 
     void LoadAds()
     {
-        m_AdsView = new InterstitialAd(m_AdsId.interstitialId);
-        // Unsubscribing before subscribing keeps each handler attached at most once to this
-        // instance.
+        // The previous interstitial loses its handlers and is destroyed before a new one takes its
+        // place.
         RemoveAdEvent();
+        if (m_AdsView != null)
+            m_AdsView.Destroy();
+        m_AdsView = new InterstitialAd(m_AdsId.interstitialId);
         AddEvents();
         
         //Request ads

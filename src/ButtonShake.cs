@@ -58,6 +58,13 @@ public class ButtonShake : MonoBehaviour, IPointerDownHandler, IPointerClickHand
         targetTransform.localEulerAngles = Vector3.zero;
     }
 
+    void OnDestroy()
+    {
+        // AutoKill is off, so the sequence is killed with the button.
+        if (_shakeSequence != null)
+            _shakeSequence.Kill();
+    }
+
     void UpdateRotateButton()
     {
         targetTransform.localEulerAngles = Vector3.Lerp(_minRotate, _maxRotate, _shakeProgress);

@@ -53,5 +53,7 @@ public class DotweenPopup : Popup
 				m_Root.gameObject.SetActive(false);
 			});
 		}
+		else
+			base.Hide();
 	}
 }

@@ -17,10 +17,18 @@ public class GameCenter : MonoBehaviour
         int start = lb.localUserScore.rank - 25;
         if (start < 1) start = 1;
         lb.range = new Range(start, 100);
-        lb.LoadScores((bool check) =>
+        System.Action<bool> onLoaded = null;
+        onLoaded = (bool check) =>
         {
             Debug.Log("LoadData:" + check);
-            if (check)
+            // The local rank is known only once scores have loaded, so a window that has to open
+            // further down is loaded again from there.
+            if (check && lb.localUserScore.rank - 25 > lb.range.from)
+            {
+                lb.range = new Range(lb.localUserScore.rank - 25, 100);
+                lb.LoadScores(onLoaded);
+            }
+            else if (check)
             {
                 LoadUser(lb);
             }
@@ -29,7 +37,8 @@ public class GameCenter : MonoBehaviour
                 if (OnDataResult != null)
                     OnDataResult(null);
             }
-        });
+        };
+        lb.LoadScores(onLoaded);
     }
 
     /// <summary>
@@ -71,6 +80,9 @@ public class GameCenter : MonoBehaviour
             foreach (IScore score in lb.scores)
             {
                 var user = FindUser(users, score.userID);
+                // A score whose owner has no profile, such as a deleted account, is left out.
+                if (user == null)
+                    continue;
                 User item = new User();
                 item.id = user.id;
                 item.user = user.userName;

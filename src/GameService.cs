@@ -68,7 +68,8 @@ public class GameService : MonoBehaviour
     
     /// <summary>
     /// The list starts with the local player from PlayerScore, then holds one entry per returned
-    /// score in order. It is handed over only after the profile lookup completes.
+    /// score whose owner has a profile, in order. It is handed over only after the profile lookup
+    /// completes.
     /// </summary>
     void LoadUsers(LeaderboardScoreData lb)
     {
@@ -81,8 +82,12 @@ public class GameService : MonoBehaviour
         User mine = new User();
         mine.id = Social.localUser.id;
         mine.user = Social.localUser.userName;
-        mine.score = lb.PlayerScore.value;
-        mine.rank = lb.PlayerScore.rank;
+        // There is no PlayerScore when the player has no score yet: the entry keeps 0 and rank 0.
+        if (lb.PlayerScore != null)
+        {
+            mine.score = lb.PlayerScore.value;
+            mine.rank = lb.PlayerScore.rank;
+        }
         listuser.Add(mine);
         
         Social.LoadUsers(ids.ToArray(), (IUserProfile[] users) =>
@@ -92,6 +97,10 @@ public class GameService : MonoBehaviour
             foreach (IScore score in lb.Scores)
             {
                 var user = FindUser(users, score.userID);
+                msg += "\n" + score.formattedValue + " by " + (user != null ? user.userName : "**unk_" + score.userID + "**");
+                // A score whose owner has no profile, such as a deleted account, is left out.
+                if (user == null)
+                    continue;
                 User item = new User();
                 item.id = user.id;
                 item.user = user.userName;
@@ -99,7 +108,6 @@ public class GameService : MonoBehaviour
                 item.rank = score.rank;
                 item.avatar = user.image;
                 listuser.Add(item);
-                msg += "\n" + score.formattedValue + " by " + (user != null ? user.userName : "**unk_" + score.userID + "**");
             }
             if (OnDataResult != null)
                 OnDataResult(listuser);

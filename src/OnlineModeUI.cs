@@ -142,7 +142,8 @@ public class OnlineModeUI : MonoBehaviour
 
     /// <summary>
     /// Away time is measured only between the pause and the resume. A pause of 20 seconds or more
-    /// counts as a disconnect and a loss.
+    /// counts as a disconnect and a loss, unless the match is already over; a resume with no pause
+    /// before it, as at startup, measures nothing.
     /// </summary>
     void OnApplicationPause(bool status)
     {
@@ -150,7 +151,7 @@ public class OnlineModeUI : MonoBehaviour
         {
             m_DateTime = DateTime.Now;
         }
-        else
+        else if(m_DateTime != DateTime.MinValue)
         {
             DateTime dateTime = DateTime.Now;
 
@@ -158,10 +159,11 @@ public class OnlineModeUI : MonoBehaviour
         
             // For example, a pause at 10:00:00 and a resume at 10:00:25 gives 25 seconds, which is
             // at least 20, so the player loses.
-            if(timeSpan.TotalSeconds >= 20)
+            if(!m_IsGameOver && timeSpan.TotalSeconds >= 20)
             {
                 Singleton<UICommon>.Instance.Notify.ShowText("You has disconnected. You lose!", 5f);
                 Config.MineLose++;
+                m_IsGameOver = true;
                 Singleton<UICommon>.Instance.Loading.Show(()=>
                 {
                     SceneManager.LoadScene("Searching");
@@ -249,11 +251,12 @@ public class OnlineModeUI : MonoBehaviour
             if(!m_HasInternet)
             {
                 m_TimeOut += 3f;
-                // After 10 failed polls in a row (10 × 3 = 30) the match is lost. The loop is not
-                // stopped, so further failures before the scene unloads can repeat this.
-                if(m_TimeOut >= 30f)
+                // After 10 failed polls in a row (10 × 3 = 30) a running match is lost, once: the
+                // loss ends it.
+                if(!m_IsGameOver && m_TimeOut >= 30f)
                 {
                     Config.MineLose++;
+                    m_IsGameOver = true;
                     Singleton<UICommon>.Instance.Notify.ShowText("The match was over. You lose!", 5f);
                     Singleton<UICommon>.Instance.Loading.Show(()=>
                     {

@@ -109,6 +109,7 @@ public class Player : MonoBehaviour
 		m_StackList.Add(m_PrevCube);
 		m_Count = 0f;
 		m_Score.score = 0;
+		m_CountPerfect = 0;
 		m_Camera.transform.DOMoveY(m_OffsetCameraY, 0.5f).OnComplete(delegate ()
 		{
 			m_Speed = MinSpeed;
@@ -119,7 +120,6 @@ public class Player : MonoBehaviour
 	}
 	private void ReviveGame(object obj)
 	{
-		IsDead = false;
 		m_Started = true;
 		m_Camera.DOKill();
 		m_Camera.DOOrthoSize(m_OffsetSizeCam, 0.5f);
@@ -149,9 +149,10 @@ public class Player : MonoBehaviour
 		m_PrevCube.LocalScale = lastBlockScale;
 
 		// The delay lets the revive effect play before the block starts sliding again, matched to
-		// the restored base.
+		// the restored base; taps count again only then.
 		DOVirtual.DelayedCall(0.5f, () =>
 		{
+			IsDead = false;
 			m_CurrentCube.LocalScale = m_PrevCube.LocalScale;
 			m_CurrentCube.Pos = m_PrevCube.Pos;
 			m_CurrentCube.PosY += m_ScaleY;

@@ -26,6 +26,7 @@ public class PopupCount : DotweenPopup
 		Show();
 		m_Count = number;
 		m_TextCount.text = "" + m_Count;
+		m_TextCount.transform.localScale = Vector3.one;
 		// Each loop of the scale tween counts down by one, and the text shows START after the last
 		// loop.
 		m_TextCount.transform.DOScale(m_TargetScale, m_Speed).SetLoops(number).OnStepComplete(OnStepCountDown).OnComplete(OnCompletedCallback);
@@ -61,6 +62,7 @@ public class PopupCount : DotweenPopup
 		m_Count = 0;
 		Show();
 		m_TextCount.text = "" + m_Count;
+		m_TextCount.transform.localScale = Vector3.one;
 		m_TextCount.transform.DOScale(m_TargetScale, m_Speed).SetLoops(number).OnStepComplete(OnStepCountUp).OnComplete(OnCompletedCallback);
 	}
 }

@@ -30,15 +30,15 @@ public class PopupRateUs : DotweenPopup
     }
     void OnClickedLater()
     {
-        PlayerPrefs.SetInt("NUMOFLEVELPLAYED", -10);
+        // -9 is not the stop value, so counting restarts: with the default threshold of 3, the
+        // prompt returns after 12 more calls.
+        PlayerPrefs.SetInt("NUMOFLEVELPLAYED", -9);
         PlayerPrefs.Save();
         Hide(); 
     }
     void OnClickedNo()
     {
-        // -9 is not the stop value, so counting restarts: with the default threshold of 3, the
-        // prompt returns after 12 more calls.
-        PlayerPrefs.SetInt("NUMOFLEVELPLAYED", -9);
+        PlayerPrefs.SetInt("NUMOFLEVELPLAYED", -10);
         PlayerPrefs.Save();
         Hide();
     }

@@ -1,3 +1,5 @@
+using System.Collections;
+using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -38,9 +40,14 @@ public class ShareButton : MonoBehaviour, IPointerClickHandler
         m_NativeShare.Share();
     }
 
-    protected void ShareImage()
+    protected IEnumerator ShareImage()
     {
+        // The screenshot is written later, at the end of a frame: the old one goes first, and the
+        // share waits for the new one.
+        File.Delete(ImagePath);
         ScreenCapture.CaptureScreenshot("image.png");
+        while (!File.Exists(ImagePath))
+            yield return null;
         string text = m_TextInfo + Application.productName + m_TagNameShare;
         m_NativeShare.SetSubject("Stack Online").SetTitle("Stack Online").SetText(m_Url).AddFile(ImagePath);
         m_NativeShare.Share();
@@ -55,7 +62,7 @@ public class ShareButton : MonoBehaviour, IPointerClickHandler
         }
         else
         {
-            ShareImage();
+            StartCoroutine(ShareImage());
         }    
     }
 }

@@ -127,7 +127,7 @@ public class SoundManager : Singleton<SoundManager> {
     {
         AudioClip sound = GetSoundByType(type);
         if (sound != null)
-            SfxEffect.PlayOneShot(sound, pitch);
+            PlayOneShot(sound, pitch);
     }
     public void PlayMusic(AudioClip clip, float fromTime = 0, bool loop = true)
     {
@@ -136,8 +136,8 @@ public class SoundManager : Singleton<SoundManager> {
         {
             Debug.Log("Null pointer...");
         }
-        SfxMusic.time = fromTime;
         SfxMusic.clip = clip;
+        SfxMusic.time = fromTime;
         SfxMusic.loop = loop;
         SfxMusic.Play();
     }

@@ -35,6 +35,23 @@ public class BuildTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("NUMOFLEVELPLAYED", 0));
     }
 
+    class Keeper : Singleton<Keeper>
+    {
+    }
+
+    [Fact]
+    public void SingletonFoundBeforeItsAwakeIsKeptAcrossScenes()
+    {
+        Keeper found = null;
+        Engine.Build(() =>
+        {
+            new GameObject("Keeper").AddComponent<Keeper>();
+            found = Keeper.Instance;
+        });
+        Run("load 1P", "wait 0.1");
+        Assert.True(found != null);
+    }
+
     [Fact]
     public void ColoursConvertBetweenRgbAndHsl()
     {

@@ -27,6 +27,8 @@ public class MenuTests : GameTest
         screen = Run("click SoundButton", "show");
         Assert.Contains("volume 1", screen);
         Assert.Contains("SoundButton/Icon [On]", screen);
+        SoundManager.Instance.PlayOneShot(SoundType.Click, 2f);
+        Assert.Equal((2f, 1f), (SoundManager.Instance.SfxEffect.pitch, SoundManager.Instance.SfxEffect.volume));
     }
 
     [Fact]
@@ -35,8 +37,9 @@ public class MenuTests : GameTest
         const string Link = "https://play.google.com/store/apps/details?id=com.DefaultCompany.Game";
         Assert.Contains("text: " + Link + ", files: none", Run("click ShareLink"));
         string image = Path.Combine(m_Folder, "image.png");
-        Assert.Contains("text: " + Link + ", files: " + image, Run("click ShareImage"));
-        Assert.True(File.Exists(image));
+        string shared = Run("click ShareImage", "wait 0.1");
+        Assert.Contains("text: " + Link + ", files: " + image, shared);
+        Assert.DoesNotContain("(missing)", shared);
         Assert.Contains("[Application] OpenURL market://details?id=com.DefaultCompany.Game", Run("click LikeButton"));
         Assert.Contains("[Application] OpenURL market://search?q=pub:", Run("click MoreGame"));
     }
@@ -56,17 +59,17 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void RateUsNoStartsTheCountAgainAndLaterStopsIt()
+    public void RateUsLaterStartsTheCountAgainAndNoStopsIt()
     {
         for (int i = 0; i < 3; i++)
             Run("press PopupRateUs.CheckIfPromptRateDialogue");
-        Run("click NoButton", "wait 1");
+        Run("click LatterButton", "wait 1");
         for (int i = 0; i < 11; i++)
             Run("press PopupRateUs.CheckIfPromptRateDialogue");
         Assert.DoesNotContain("RateUs/Root", Run("show"));
         Run("press PopupRateUs.CheckIfPromptRateDialogue");
-        Assert.Contains("UICommon/RateUs/Root/LatterButton", Run("show"));
-        Run("click LatterButton", "wait 1");
+        Assert.Contains("UICommon/RateUs/Root/NoButton", Run("show"));
+        Run("click NoButton", "wait 1");
         for (int i = 0; i < 5; i++)
             Run("press PopupRateUs.CheckIfPromptRateDialogue");
         Assert.DoesNotContain("RateUs/Root", Run("show"));
@@ -76,6 +79,7 @@ public class MenuTests : GameTest
     {
         string url = "file://" + Path.Combine(m_Folder, "promo.json");
         ScreenCapture.CaptureScreenshot("game.png");
+        Engine.Frame();
         File.WriteAllText(Path.Combine(m_Folder, "promo.json"), list.Replace("IMAGE", "file://" + Path.Combine(m_Folder, "game.png")));
         System.Environment.SetEnvironmentVariable("PROMOTION_URL", url);
         GameHost.Start();
@@ -110,6 +114,8 @@ public class MenuTests : GameTest
         Assert.Contains("UICommon/Counter/Root/TextCount \"0\"", Run("press PopupCount.CountUp 2", "show"));
         Assert.Contains("UICommon/Counter/Root/TextCount \"1\"", Run("wait 1.1", "show"));
         Assert.Contains("UICommon/Counter/Root/TextCount \"START\"", Run("wait 1", "show"));
+        Scenes.Set(Find<PopupCount>(), "m_CanvasGroup", null);
+        Assert.DoesNotContain("Counter/Root", Run("wait 1", "press PopupCount.CountDown 1", "wait 2.1", "show"));
     }
 
     [Fact]

@@ -110,6 +110,9 @@ public class OnlineTests : GameTest
             Run("wait 1.1");
             Assert.Equal(result, Text("m_MineTextResult"));
         }
+        Run("pause");
+        Scenes.Set(Find<OnlineModeUI>(), "m_DateTime", DateTime.Now.AddSeconds(-20));
+        Run("resume", "wait 1.5");
         Assert.Equal((1, 1), (Config.MineWin, Config.MineLose));
     }
 
@@ -122,7 +125,7 @@ public class OnlineTests : GameTest
         Assert.Contains("Scene: Menu", output);
         Assert.Equal(1, Config.MineLose);
         SignIn();
-        Run("load Online", "wait 2", "pause");
+        Run("load Online", "wait 2", "resume", "pause");
         Scenes.Set(Find<OnlineModeUI>(), "m_DateTime", DateTime.Now.AddSeconds(-19));
         Run("resume", "wait 1", "pause");
         Assert.Equal(1, Config.MineLose);
@@ -144,13 +147,18 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
-    public void GameCenterGivesTheLeaderboardTheSamePlayers()
+    public void GameCenterGivesTheLeaderboardTheSamePlayersFromAroundThePlayersRank()
     {
-        SignIn();
+        SignIn(Board.Replace("]}", ", {\"userID\": \"gone\", \"value\": 9}]}"));
         string[] players = Leaderboard.Instance.Users.Select(u => u.user).ToArray();
         Find<GameCenter>().LoadData();
         Assert.Equal(new[] { "Anna", "Bao" }, players);
         Assert.Equal(players, Leaderboard.Instance.Users.Select(u => u.user));
         Assert.Equal(2, Leaderboard.Instance.Mine.rank);
+        File.WriteAllText(Path.Combine(m_Folder, "playgames.json"), Board.Replace("]}", string.Concat(Enumerable.Range(4, 40)
+            .Select(i => ", {\"userID\": \"p" + i + "\", \"userName\": \"P" + i + "\", \"value\": " + (60 - i) + "}")) + "]}"));
+        Find<GameCenter>().LoadData();
+        Assert.Equal(42, Leaderboard.Instance.Mine.rank);
+        Assert.Equal(17, Leaderboard.Instance.Users.Min(u => u.rank));
     }
 }

@@ -29,7 +29,9 @@ public class PlayTests : GameTest
         Assert.Contains("SingleModeUI/HighScore \"HIGH SCORE: 2\"", screen);
         Assert.Contains("SingleModeUI/NewRecordScore", screen);
         Assert.Contains("SingleModeUI/ReviveButton", screen);
-        Assert.Contains("[Unity Ads] Video shown", Run("press SingleModeUI.ReviveGame", "wait 0.6"));
+        string revived = Run("press SingleModeUI.ReviveGame", "wait 0.2", "press Player.OnPointerDown", "wait 0.4");
+        Assert.Contains("[Unity Ads] Video shown", revived);
+        Assert.DoesNotContain("OnPointerDown 2", revived);
         Tap(0f);
         Tap(1.3f);
         Assert.Contains("SingleModeUI/HighScore \"HIGH SCORE: 3\"", Run("wait 1.5", "show"));

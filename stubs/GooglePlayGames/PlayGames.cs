@@ -3,7 +3,8 @@
 // from the JSON file named by PLAY_GAMES_FILE, read again at each call, shape:
 // {"localUser": {"id": "me", "userName": "Me"},
 //  "scores": [{"userID": "p2", "userName": "Anna", "value": 30}, {"userID": "me", "userName": "Me", "value": 12}]}
-// With no setting, no file or no localUser, sign-in fails as when the user cancels.
+// With no setting, no file or no localUser, sign-in fails as when the user cancels. A score with no
+// userName stands for a deleted account: its profile is not found.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -137,7 +138,7 @@ namespace GooglePlayGames
 
         /// <summary>
         /// Ranks every score of the file, highest first; the player's own entry is only
-        /// PlayerScore (value 0, rank 0 when there is none), Scores are at most rowCount others.
+        /// PlayerScore (null when there is none), Scores are at most rowCount others.
         /// </summary>
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
             LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
@@ -145,7 +146,7 @@ namespace GooglePlayGames
             List<PlayGamesScore> ranked = Rank(ReadFile());
             LeaderboardScoreData data = new LeaderboardScoreData();
             data.Title = leaderboardId;
-            data.PlayerScore = FindPlayerScore(ranked);
+            data.PlayerScore = ranked.FirstOrDefault(IsPlayer);
             data.Scores = ranked.Where(s => !IsPlayer(s)).Take(Math.Max(rowCount, 0)).ToArray();
             if (callback != null)
                 callback(data);
@@ -188,7 +189,7 @@ namespace GooglePlayGames
             {
                 if (file.scores != null)
                     foreach (ScoreEntry entry in file.scores)
-                        if (entry.userID != null)
+                        if (entry.userID != null && entry.userName != null)
                             names[entry.userID] = entry.userName;
                 if (file.localUser != null && file.localUser.id != null && !names.ContainsKey(file.localUser.id))
                     names[file.localUser.id] = file.localUser.userName;

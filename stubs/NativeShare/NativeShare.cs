@@ -1,5 +1,8 @@
-// Stand-in for the NativeShare plug-in: no share sheet; Share prints what would be shared.
+// Stand-in for the NativeShare plug-in: no share sheet; Share prints what would be shared, and
+// marks a file that is not there.
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public class NativeShare
@@ -38,6 +41,6 @@ public class NativeShare
     public void Share()
     {
         Debug.Log("[Share] subject: " + m_Subject + ", title: " + m_Title + ", text: " + m_Text
-            + ", files: " + (m_Files.Count > 0 ? string.Join(", ", m_Files) : "none"));
+            + ", files: " + (m_Files.Count > 0 ? string.Join(", ", m_Files.Select(f => File.Exists(f) ? f : f + " (missing)")) : "none"));
     }
 }

@@ -34,6 +34,7 @@ namespace UnityEngine
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<(MonoBehaviour owner, string method, float time)> s_Invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<Object> s_Destroy = new List<Object>();
+        internal static readonly List<Action> EndOfFrame = new List<Action>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
         static int s_Loading;
         static int s_SceneCount;
@@ -262,8 +263,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: Starts, Updates, Invokes, coroutines, camera callbacks, end of frame,
-        /// deferred destroys and a requested scene load.
+        /// One frame: Starts, Updates, Invokes, coroutines, camera callbacks, end of frame (its
+        /// coroutines, then screenshots), deferred destroys and a requested scene load.
         /// </summary>
         public static void Frame()
         {
@@ -294,6 +295,9 @@ namespace UnityEngine
                     foreach (MonoBehaviour mb in cam.gameObject.GetComponents<MonoBehaviour>())
                         Send(mb, message);
             ResumeCoroutines(true);
+            foreach (Action action in EndOfFrame.ToArray())
+                action();
+            EndOfFrame.Clear();
             while (s_Destroy.Count > 0)
             {
                 Object obj = s_Destroy[0];
@@ -356,6 +360,7 @@ namespace UnityEngine
             s_Coroutines.Clear();
             s_Invokes.Clear();
             s_Destroy.Clear();
+            EndOfFrame.Clear();
             s_PendingScene = null;
             SceneName = "";
             s_Time = 0;

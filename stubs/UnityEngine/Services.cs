@@ -250,11 +250,17 @@ namespace UnityEngine
         // A 1x1 transparent PNG: there is no screen to read.
         const string BlankPng = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR4nGNgYGBgAAAABQABpfZFQAAAAABJRU5ErkJggg==";
 
+        /// <summary>
+        /// As in Unity, the file is written at the end of the frame, not at the call.
+        /// </summary>
         public static void CaptureScreenshot(string filename)
         {
             string path = Path.Combine(Application.persistentDataPath, filename);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, Convert.FromBase64String(BlankPng));
+            Engine.EndOfFrame.Add(() =>
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllBytes(path, Convert.FromBase64String(BlankPng));
+            });
         }
     }
 
