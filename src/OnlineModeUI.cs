@@ -280,7 +280,7 @@ public class OnlineModeUI : MonoBehaviour
     /// </summary>
     void GameOver(object obj)
     {
-        DG.Tweening.DOVirtual.DelayedCall(1f, ()=>
+        DOVirtual.DelayedCall(1f, ()=>
         {
             ScoreInfo scoreInfo = (ScoreInfo)obj;
             if(scoreInfo.team == 0)
@@ -309,7 +309,7 @@ public class OnlineModeUI : MonoBehaviour
                 // The opponent's "has left" banner appears after a random 3 to 15 seconds, so it
                 // does not show at the moment of game over.
                 float random = UnityEngine.Random.Range(3f, 15f);
-                DG.Tweening.DOVirtual.DelayedCall(random, ()=>
+                DOVirtual.DelayedCall(random, ()=>
                 {
                     m_TextHasLeft.SetActive(true);
                     m_TextHasLeft.transform.DOScale(2f, 0.5f).From();

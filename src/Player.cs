@@ -194,9 +194,9 @@ public class Player : MonoBehaviour
 
 		// The background fade takes 5 seconds, so a running fade is left alone rather than
 		// restarted on every block.
-		if (m_Background != null && !DG.Tweening.DOTween.IsTweening(m_Background))
+		if (m_Background != null && !DOTween.IsTweening(m_Background))
 		{
-			DG.Tweening.DOTween.Kill(m_Background);
+			DOTween.Kill(m_Background);
 			m_Background.DOColor(col, 5f);
 		}
 
@@ -248,7 +248,7 @@ public class Player : MonoBehaviour
 
 		switch (Direction)
 		{
-			case global::Direction.X:
+			case Direction.X:
 				// Example: prev width 1 at x 0 and a tap at x 0.3 leave the kept block at x 0.15,
 				// which gives a 0.3-wide piece at 0 + 0.5 + 0.15 = 0.65.
 				scale = new Vector3(Mathf.Abs(distanceVector.x) * 2, m_PrevCube.LocalScale.y, m_PrevCube.LocalScale.z);
@@ -257,7 +257,7 @@ public class Player : MonoBehaviour
 				pos.y = m_CurrentCube.Pos.y;
 				pos.z = m_PrevCube.Pos.z;
 				break;
-			case global::Direction.Z:
+			case Direction.Z:
 				scale = new Vector3(m_PrevCube.LocalScale.x, m_PrevCube.LocalScale.y, Mathf.Abs(distanceVector.z) * 2);
 				sign = Mathf.Sign(distanceVector.z);
 				pos.z = m_PrevCube.Pos.z + sign * (m_PrevCube.LocalScale.z / 2) + distanceVector.z;
@@ -276,9 +276,9 @@ public class Player : MonoBehaviour
 			// Even counts slide along Z and odd counts along X, so the axis alternates with each
 			// block.
 			if (m_Count % 2f == 0f)
-				return global::Direction.Z;
+				return Direction.Z;
 
-			return global::Direction.X;
+			return Direction.X;
 		}
 	}
 
@@ -288,13 +288,13 @@ public class Player : MonoBehaviour
 		bool ret = false;
 		switch (Direction)
 		{
-			case global::Direction.X:
+			case Direction.X:
 				if (Mathf.Abs(distanceVector.x) < m_PerfectStackSensibility)
 				{
 					ret = true;
 				}
 				break;
-			case global::Direction.Z:
+			case Direction.Z:
 				if (Mathf.Abs(distanceVector.z) < m_PerfectStackSensibility)
 				{
 					ret = true;
@@ -316,7 +316,7 @@ public class Player : MonoBehaviour
 
 		switch (Direction)
 		{
-			case global::Direction.X:
+			case Direction.X:
 				// Growth shifts the block toward the tower centre, so it grows back toward the
 				// origin and not outward.
 				scaleXY.x = m_CurrentCube.PosX >= 0 ? -1 : 1;
@@ -339,7 +339,7 @@ public class Player : MonoBehaviour
 					m_CurrentCube.PosX = m_CurrentCube.PosX + diff.x / 2 * scaleXY.x;
 				}
 				break;
-			case global::Direction.Z:
+			case Direction.Z:
 				scaleXY.z = m_CurrentCube.PosZ >= 0 ? -1 : 1;
 
 				if (m_CurrentCube.PosZ == 0)

@@ -82,7 +82,7 @@ public class SearchingUI : MonoBehaviour
     public void AvatarButton()
     {
         // The 0.2-second delay lets the button press animation play before the avatar panel opens.
-        DG.Tweening.DOVirtual.DelayedCall(0.2f, ()=>
+        DOVirtual.DelayedCall(0.2f, ()=>
         {
             m_SelectAvatar.gameObject.SetActive(true);
         });

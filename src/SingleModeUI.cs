@@ -134,7 +134,7 @@ public class SingleModeUI : MonoBehaviour
         Singleton<Admob>.Instance.ShowAds();
         // The 1-second delay lets the end sound and the ad call happen before the buttons and high
         // score appear.
-        DG.Tweening.DOVirtual.DelayedCall(1f, ()=>{
+        DOVirtual.DelayedCall(1f, ()=>{
             m_BgInput.DOFade(0.5f, 1f);
             // Revive is offered only when an ad is ready to show, so pressing it should play a
             // video.

@@ -92,7 +92,7 @@ public class TwoPlayerModeUI : MonoBehaviour
     {
         // The 0.5-second delay lets the last score update show first. Both sides' reports go
         // through this same delay, so they are handled in the order they arrived.
-        DG.Tweening.DOVirtual.DelayedCall(0.5f, ()=>
+        DOVirtual.DelayedCall(0.5f, ()=>
         {
             ScoreInfo scoreInfo = (ScoreInfo)obj;
             if(scoreInfo.team == 0)
