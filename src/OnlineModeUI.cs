@@ -87,8 +87,8 @@ public class OnlineModeUI : MonoBehaviour
     /// </summary>
     IEnumerator Start()
     {
-        Singleton<SoundManager>.Instance.PlayMusic(SoundType.BgOnlineGame);
-        Singleton<Admob>.Instance.HideBanner();
+        SoundManager.Instance.PlayMusic(SoundType.BgOnlineGame);
+        Admob.Instance.HideBanner();
         yield return new WaitForEndOfFrame();
         m_IsGameOver = false;
         Debug.Log("OnlineModeUI start");
@@ -121,12 +121,12 @@ public class OnlineModeUI : MonoBehaviour
     void FillUser()
     {
         m_MineUserName.text = Social.localUser.userName;
-        m_MineRank.text = "Best score: " + Singleton<Leaderboard>.Instance.Mine.score;
+        m_MineRank.text = "Best score: " + Leaderboard.Instance.Mine.score;
         m_MineAvatar.sprite = m_AvatarData.DataSelected;
 
         // Random.Range with int bounds excludes the upper bound, so an empty Users list makes
         // users[0] throw.
-        List<User> users = Singleton<Leaderboard>.Instance.Users;
+        List<User> users = Leaderboard.Instance.Users;
 
         int rand = UnityEngine.Random.Range(0, users.Count);
         User user = users[rand];
@@ -161,13 +161,13 @@ public class OnlineModeUI : MonoBehaviour
             // at least 20, so the player loses.
             if(!m_IsGameOver && timeSpan.TotalSeconds >= 20)
             {
-                Singleton<UICommon>.Instance.Notify.ShowText("You has disconnected. You lose!", 5f);
+                UICommon.Instance.Notify.ShowText("You has disconnected. You lose!", 5f);
                 Config.MineLose++;
                 m_IsGameOver = true;
-                Singleton<UICommon>.Instance.Loading.Show(()=>
+                UICommon.Instance.Loading.Show(()=>
                 {
                     SceneManager.LoadScene("Searching");
-                    Singleton<UICommon>.Instance.Loading.Hide(null);
+                    UICommon.Instance.Loading.Hide(null);
 
                 });
             }
@@ -176,19 +176,19 @@ public class OnlineModeUI : MonoBehaviour
 
     public void BackButton()
     {
-        Singleton<Admob>.Instance.ForceShowAd();
+        Admob.Instance.ForceShowAd();
         // Leaving after the result has been shown adds no loss, because GameOver has already
         // counted it.
         if(!m_IsGameOver)
         {
-            Singleton<UICommon>.Instance.Notify.ShowText("You has left the match. You lose!", 5f);
+            UICommon.Instance.Notify.ShowText("You has left the match. You lose!", 5f);
             Config.MineLose++;
         }
 
-        Singleton<UICommon>.Instance.Loading.Show(()=>
+        UICommon.Instance.Loading.Show(()=>
         {
             SceneManager.LoadScene("Menu");
-            Singleton<UICommon>.Instance.Loading.Hide(null);
+            UICommon.Instance.Loading.Hide(null);
         });
     }
 
@@ -199,13 +199,13 @@ public class OnlineModeUI : MonoBehaviour
         if(!m_IsGameOver)
         {
             Config.MineLose++;
-            Singleton<UICommon>.Instance.Notify.ShowText("You has left the match. So you lose!", 5f);
+            UICommon.Instance.Notify.ShowText("You has left the match. So you lose!", 5f);
         }
 
-        Singleton<UICommon>.Instance.Loading.Show(()=>
+        UICommon.Instance.Loading.Show(()=>
         {
             SceneManager.LoadScene("Searching");
-            Singleton<UICommon>.Instance.Loading.Hide(null);
+            UICommon.Instance.Loading.Hide(null);
         });
     }
 
@@ -257,11 +257,11 @@ public class OnlineModeUI : MonoBehaviour
                 {
                     Config.MineLose++;
                     m_IsGameOver = true;
-                    Singleton<UICommon>.Instance.Notify.ShowText("The match was over. You lose!", 5f);
-                    Singleton<UICommon>.Instance.Loading.Show(()=>
+                    UICommon.Instance.Notify.ShowText("The match was over. You lose!", 5f);
+                    UICommon.Instance.Loading.Show(()=>
                     {
                         SceneManager.LoadScene("Searching");
-                        Singleton<UICommon>.Instance.Loading.Hide(null);
+                        UICommon.Instance.Loading.Hide(null);
                     });
                 }
             }
@@ -291,16 +291,16 @@ public class OnlineModeUI : MonoBehaviour
                 
                 // The new-record check must come before the local best is raised, or it could
                 // never be true.
-                if(Singleton<Leaderboard>.Instance.Mine.score < mine.score)
+                if(Leaderboard.Instance.Mine.score < mine.score)
                 {
                     m_NewRecordText.SetActive(true);
                 }
-                Singleton<Leaderboard>.Instance.PostScore(mine.score);
-                if(Singleton<Leaderboard>.Instance.Mine.score < mine.score)
+                Leaderboard.Instance.PostScore(mine.score);
+                if(Leaderboard.Instance.Mine.score < mine.score)
                 {
-                    Singleton<Leaderboard>.Instance.Mine.score = mine.score;
+                    Leaderboard.Instance.Mine.score = mine.score;
                 }
-                Singleton<Admob>.Instance.ShowBanner();
+                Admob.Instance.ShowBanner();
             }
             else
             {
@@ -332,9 +332,9 @@ public class OnlineModeUI : MonoBehaviour
             // so that Back and Rematch stop counting a loss.
             if(mine != null && opponent != null)
             {
-                Singleton<UICommon>.Instance.RateUs.CheckIfPromptRateDialogue();
-                Singleton<SoundManager>.Instance.SfxMusicStop();
-                Singleton<Admob>.Instance.ShowAds();
+                UICommon.Instance.RateUs.CheckIfPromptRateDialogue();
+                SoundManager.Instance.SfxMusicStop();
+                Admob.Instance.ShowAds();
                 m_IsGameOver = true;
                 m_MineResult.SetActive(true);
                 m_OppResult.SetActive(true);
@@ -346,7 +346,7 @@ public class OnlineModeUI : MonoBehaviour
                 m_OppIconResult.sprite = m_IconWin;
                 if(mine.score > opponent.score)
                 {
-                    Singleton<SoundManager>.Instance.PlayOneShot(SoundType.MatchWin);
+                    SoundManager.Instance.PlayOneShot(SoundType.MatchWin);
                     Config.MineWin++;
                     m_MineTextResult.text = "WIN";
                     m_OppTextResult.text = "LOSE";
@@ -357,7 +357,7 @@ public class OnlineModeUI : MonoBehaviour
                 }
                 else if(mine.score < opponent.score)
                 {
-                    Singleton<SoundManager>.Instance.PlayOneShot(SoundType.MatchLose);
+                    SoundManager.Instance.PlayOneShot(SoundType.MatchLose);
                     Config.MineLose++;
                     m_MineIconResult.sprite = m_IconLose;
                     m_OppIconResult.sprite = m_IconWin;
@@ -368,7 +368,7 @@ public class OnlineModeUI : MonoBehaviour
                 }
                 else
                 {
-                    Singleton<SoundManager>.Instance.PlayOneShot(SoundType.MatchWin);
+                    SoundManager.Instance.PlayOneShot(SoundType.MatchWin);
                 }
             }
         });

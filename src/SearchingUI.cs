@@ -46,8 +46,8 @@ public class SearchingUI : MonoBehaviour
 
     void Start()
     {
-        Singleton<SoundManager>.Instance.PlayMusic(SoundType.BgSearching);
-        Singleton<Admob>.Instance.ShowBanner();
+        SoundManager.Instance.PlayMusic(SoundType.BgSearching);
+        Admob.Instance.ShowBanner();
         FillInfo();
         m_Loading.SetActive(false);
         m_EffectSearch.SetActive(false);
@@ -57,7 +57,7 @@ public class SearchingUI : MonoBehaviour
 
     void FillInfo()
     {
-        User user = Singleton<Leaderboard>.Instance.Mine;
+        User user = Leaderboard.Instance.Mine;
 
         m_UserNameText.text = Social.localUser.userName;
 
@@ -76,7 +76,7 @@ public class SearchingUI : MonoBehaviour
 
     public void LeaderboardButton()
     {
-        Singleton<Leaderboard>.Instance.ShowLeaderboard(null);
+        Leaderboard.Instance.ShowLeaderboard(null);
     }
 
     public void AvatarButton()
@@ -91,16 +91,16 @@ public class SearchingUI : MonoBehaviour
     public void BackButton()
     {
         
-        Singleton<UICommon>.Instance.Loading.Show(()=>
+        UICommon.Instance.Loading.Show(()=>
         {
             SceneManager.LoadScene("Menu");
-            Singleton<UICommon>.Instance.Loading.Hide(null);
+            UICommon.Instance.Loading.Hide(null);
         });
     }
 
     void UpdateAvatar()
     {
-        Singleton<SoundManager>.Instance.PlayOneShot(SoundType.InGameMessagePopup);
+        SoundManager.Instance.PlayOneShot(SoundType.InGameMessagePopup);
         m_ButtonAvatar.image.sprite = m_SelectAvatar.Avatars.DataSelected;
         m_ButtonAvatar.GetComponent<ButtonShake>().PointerDown();
     }
@@ -133,16 +133,16 @@ public class SearchingUI : MonoBehaviour
         // loading screen's callback.
         if(www.error == null)
         {
-            Singleton<UICommon>.Instance.Loading.Show(()=>{
+            UICommon.Instance.Loading.Show(()=>{
                 
-                Singleton<SoundManager>.Instance.PlayOneShot(SoundType.StartMatch);
+                SoundManager.Instance.PlayOneShot(SoundType.StartMatch);
                 SceneManager.LoadScene("Online");
-                Singleton<UICommon>.Instance.Loading.Hide(null);
+                UICommon.Instance.Loading.Hide(null);
             });
         }
         else
         {
-            Singleton<SoundManager>.Instance.PlayOneShot(SoundType.LoginFailed);
+            SoundManager.Instance.PlayOneShot(SoundType.LoginFailed);
             m_Loading.SetActive(false);
             m_EffectSearch.SetActive(false);
             m_SearchButton.gameObject.SetActive(true);
@@ -152,7 +152,7 @@ public class SearchingUI : MonoBehaviour
             m_Icon.sprite = m_FailSprite;        
             m_SearchingText.Text = "Your connection is lost. Please try again!";
             m_SearchingText.Stop();
-            Singleton<UICommon>.Instance.Notify.ShowText("The opponent is not found", 2f);
+            UICommon.Instance.Notify.ShowText("The opponent is not found", 2f);
         }
 
     }

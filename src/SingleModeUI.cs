@@ -34,10 +34,10 @@ public class SingleModeUI : MonoBehaviour
 
     public void BackButton()
     {
-        Singleton<UICommon>.Instance.Loading.Show(()=>
+        UICommon.Instance.Loading.Show(()=>
         {
             SceneManager.LoadScene("Menu");
-            Singleton<UICommon>.Instance.Loading.Hide(null);
+            UICommon.Instance.Loading.Hide(null);
         });
         
     }
@@ -48,7 +48,7 @@ public class SingleModeUI : MonoBehaviour
     /// </summary>
     void ShowAdCompleted()
     {
-        Singleton<SoundManager>.Instance.PlayMusic(SoundType.BgInGameLocal);
+        SoundManager.Instance.PlayMusic(SoundType.BgInGameLocal);
         m_BgInput.DOKill();
         m_BgInput.DOFade(0f, 0.5f);
         this.PostEvent(EventID.ReviveGame);
@@ -62,22 +62,22 @@ public class SingleModeUI : MonoBehaviour
 
     void ShowAdFailed()
     {
-        Singleton<UICommon>.Instance.Notify.ShowText("Failed. Please try again!", 2f);
+        UICommon.Instance.Notify.ShowText("Failed. Please try again!", 2f);
     }
 
     void ShowAdSkipped()
     {
-        Singleton<UICommon>.Instance.Notify.ShowText("You skipped ads.", 2f);
+        UICommon.Instance.Notify.ShowText("You skipped ads.", 2f);
     }
 
     void Start()
     {
         // These callbacks are on a shared singleton, so whichever screen assigned them last
         // receives the ad results.
-        Singleton<VideoAds>.Instance.onSkipped = ShowAdSkipped;
-        Singleton<VideoAds>.Instance.onFinished = ShowAdCompleted;
-        Singleton<VideoAds>.Instance.onFailed = ShowAdFailed;
-        Singleton<SoundManager>.Instance.SfxMusicStop();
+        VideoAds.Instance.onSkipped = ShowAdSkipped;
+        VideoAds.Instance.onFinished = ShowAdCompleted;
+        VideoAds.Instance.onFailed = ShowAdFailed;
+        SoundManager.Instance.SfxMusicStop();
         m_BgInput.DOFade(0.5f, 0.2f);
         m_HighScore.gameObject.SetActive(false);
         m_Buttons.SetActive(true);
@@ -91,7 +91,7 @@ public class SingleModeUI : MonoBehaviour
 
     public void StartGame()
     {
-        Singleton<SoundManager>.Instance.PlayMusic(SoundType.BgInGameLocal);
+        SoundManager.Instance.PlayMusic(SoundType.BgInGameLocal);
         m_BgInput.DOKill();
         m_BgInput.DOFade(0f, 0.5f);
         m_HighScore.gameObject.SetActive(false);
@@ -106,7 +106,7 @@ public class SingleModeUI : MonoBehaviour
 
     public void ReviveGame()
     {
-        Singleton<VideoAds>.Instance.ShowAd();
+        VideoAds.Instance.ShowAd();
     }
 
     public void TapToRestart()
@@ -127,11 +127,11 @@ public class SingleModeUI : MonoBehaviour
     public void GameOver(object obj)
     {
         m_ScoreInfo = (ScoreInfo)obj;
-        Singleton<UICommon>.Instance.RateUs.CheckIfPromptRateDialogue();
-        Singleton<SoundManager>.Instance.SfxMusicStop();
-        Singleton<SoundManager>.Instance.PlayOneShot(SoundType.EndGame);
+        UICommon.Instance.RateUs.CheckIfPromptRateDialogue();
+        SoundManager.Instance.SfxMusicStop();
+        SoundManager.Instance.PlayOneShot(SoundType.EndGame);
         m_BgInput.DOKill();
-        Singleton<Admob>.Instance.ShowAds();
+        Admob.Instance.ShowAds();
         // The 1-second delay lets the end sound and the ad call happen before the buttons and high
         // score appear.
         DOVirtual.DelayedCall(1f, ()=>{

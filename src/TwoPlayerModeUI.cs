@@ -44,8 +44,8 @@ public class TwoPlayerModeUI : MonoBehaviour
 
     void Start()
     {
-        Singleton<SoundManager>.Instance.SfxMusicStop();
-        Singleton<Admob>.Instance.HideBanner();
+        SoundManager.Instance.SfxMusicStop();
+        Admob.Instance.HideBanner();
         m_BgMineInput.DOFade(0.6f, 0.2f);
         m_BgOppInput.DOFade(0.6f, 0.2f);
         mine = opponent = null;
@@ -61,17 +61,17 @@ public class TwoPlayerModeUI : MonoBehaviour
 
     public void BackButton()
     {
-        Singleton<UICommon>.Instance.Loading.Show(()=>
+        UICommon.Instance.Loading.Show(()=>
         {
             SceneManager.LoadScene("Menu");
-            Singleton<UICommon>.Instance.Loading.Hide(null);
+            UICommon.Instance.Loading.Hide(null);
         });
         
     }
 
     public void StartGame()
     {
-        Singleton<SoundManager>.Instance.PlayMusic(SoundType.BgInGameLocal);
+        SoundManager.Instance.PlayMusic(SoundType.BgInGameLocal);
         m_BgMineInput.DOKill();
         m_BgOppInput.DOKill();
         // A duration of 0 hides the input backgrounds at once, so the first touches are not
@@ -108,9 +108,9 @@ public class TwoPlayerModeUI : MonoBehaviour
 
             if(mine != null && opponent != null)
             {
-                Singleton<SoundManager>.Instance.SfxMusicStop();
-                Singleton<SoundManager>.Instance.PlayOneShot(SoundType.EndGame);
-                Singleton<Admob>.Instance.ShowAds();
+                SoundManager.Instance.SfxMusicStop();
+                SoundManager.Instance.PlayOneShot(SoundType.EndGame);
+                Admob.Instance.ShowAds();
                 m_StartButton.SetActive(true);
                 m_MineResult.gameObject.SetActive(true);
                 m_OpponentResult.gameObject.SetActive(true);
