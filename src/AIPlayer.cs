@@ -14,8 +14,6 @@ public class AIPlayer : Player
     protected bool m_NeedSpawn = true;
     protected int m_CountCombo = 1;
 
-    public AIPlayer() { }
-
     void ActiveAI()
     {
         m_AIStarted = true;

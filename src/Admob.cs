@@ -230,8 +230,7 @@ public class Admob : Singleton<Admob> {
 
     AdRequest RequestAd()
     {
-        AdRequest.Builder m_Request = new AdRequest.Builder();
-        return m_Request.Build();
+        return new AdRequest.Builder().Build();
     }
     #endregion
     /// <summary>

@@ -22,24 +22,21 @@ public class Config {
     /// </summary>
     public static int MineWin {
 		get {
-			int muted = PlayerPrefs.GetInt (MineWinKey, 0);  
-			return muted;
+			return PlayerPrefs.GetInt (MineWinKey, 0);
 		}
 		set { PlayerPrefs.SetInt (MineWinKey, value); }
 	}
 
 	public static int MineLose {
 		get {
-			int muted = PlayerPrefs.GetInt (MineLoseKey, 0);  
-			return muted;
+			return PlayerPrefs.GetInt (MineLoseKey, 0);
 		}
 		set { PlayerPrefs.SetInt (MineLoseKey, value); }
 	}
 
 	public static int LocalHighScore {
 		get {
-			int muted = PlayerPrefs.GetInt (MineHighScore, 0);
-			return muted;
+			return PlayerPrefs.GetInt (MineHighScore, 0);
 		}
 		// The stored best only rises: a value equal to or below the saved one is ignored, so this
 		// setter can never lower it.

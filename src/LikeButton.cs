@@ -5,8 +5,6 @@ public class LikeButton : MonoBehaviour, IPointerClickHandler
 {
     string m_Link;
 
-    public LikeButton() { }
-
     public void Start()
     {
         // Android market scheme pointing at this app's own id.

@@ -6,8 +6,6 @@ public class MoreGame : MonoBehaviour, IPointerClickHandler
     const string IOSLinkStore = "https://itunes.apple.com/us/developer/long-evrofen-van/id1133161439";
     const string AndroidLinkStore = "market://search?q=pub:Bo+Rie";
 
-    public MoreGame() { }
-
     public void OnPointerClick(PointerEventData eventData)
     {
         Action();

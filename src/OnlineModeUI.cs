@@ -132,12 +132,10 @@ public class OnlineModeUI : MonoBehaviour
         User user = users[rand];
         m_OppUserName.text = user.user;
         m_OppRank.text = "Best Score: " + user.score.ToString();
-        Texture2D tex = user.avatar;
-
         // The opponent avatar is chosen separately from the chosen user, so it need not match that
         // user.
         int random = UnityEngine.Random.Range(0, m_AvatarData.Count);
-        m_OppAvatar.sprite = m_AvatarData.Data((int)random);
+        m_OppAvatar.sprite = m_AvatarData.Data(random);
     }
 
     /// <summary>

@@ -118,9 +118,7 @@ public class SingleModeUI : MonoBehaviour
     public void UpdateScore(object score)
     {
         m_ScoreInfo = (ScoreInfo)score;
-        // Convert.ToInt32 throws if the score is outside the int range.
-        int number = System.Convert.ToInt32(m_ScoreInfo.score);
-        m_TextScore.text = number.ToString();
+        m_TextScore.text = m_ScoreInfo.score.ToString();
         m_TextScore.transform.DOScale(1.1f, 0.2f).From();
     }
 

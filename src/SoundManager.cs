@@ -49,8 +49,7 @@ public class SoundManager : Singleton<SoundManager> {
         get
         {
             // Defaults to 1 (full volume) when nothing has been saved yet.
-            float value = PlayerPrefs.GetFloat(KEY_MUSIC_VOLUME, 1);
-            return value;
+            return PlayerPrefs.GetFloat(KEY_MUSIC_VOLUME, 1);
         }
         set
         {
@@ -71,8 +70,7 @@ public class SoundManager : Singleton<SoundManager> {
     {
         get
         {
-            float value = PlayerPrefs.GetFloat(KEY_SOUND_VOLUME, 1);
-            return value;
+            return PlayerPrefs.GetFloat(KEY_SOUND_VOLUME, 1);
         }
         set
         {

@@ -23,9 +23,7 @@ public class VideoAds : Singleton<VideoAds>
 
     public void Init(bool testmode)
     {
-        string id = string.Empty;
-        id = m_AdsId.iosId;
-        id = m_AdsId.androidId;
+        string id = m_AdsId.androidId;
 
         Advertisement.Initialize(id, testmode);
     }
