@@ -28,17 +28,17 @@ public class AIPlayer : Player
         m_Hard = Random.Range(2, 5);
     }
 
-    void Randome()
+    void RandomCombo()
     {
         // A combo starts only when the roll is 0, a chance of 1/m_Hard (25% when m_Hard is 4).
-        bool isRandomCombo = Random.Range(0, m_Hard) > 0;
-        m_IsCombo = !isRandomCombo;
-        Debug.Log("Randome m_IsCombo: " + m_IsCombo);
+        bool noCombo = Random.Range(0, m_Hard) > 0;
+        m_IsCombo = !noCombo;
+        Debug.Log("RandomCombo m_IsCombo: " + m_IsCombo);
         if (m_IsCombo)
         {
             // Combo length is 1 to 9 drops.
             m_CountCombo = Random.Range(1, 10);
-            Debug.Log("Randome m_CountCombo: " + m_CountCombo);
+            Debug.Log("RandomCombo m_CountCombo: " + m_CountCombo);
         }
     }
 
@@ -99,7 +99,7 @@ public class AIPlayer : Player
         }
         else
         {
-            Randome();
+            RandomCombo();
         }
         
         if (m_IsCombo)

@@ -61,8 +61,8 @@ public class Leaderboard : Singleton<Leaderboard>
         if (OnReceivedDataResult != null && users != null)
         {
             // The flag counts entries left after the local player's entry has been removed.
-            bool b = users != null && users.Count > 0;
-            OnReceivedDataResult(b);
+            bool hasUsers = users != null && users.Count > 0;
+            OnReceivedDataResult(hasUsers);
         }
     }
 

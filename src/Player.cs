@@ -56,7 +56,7 @@ public class Player : MonoBehaviour
 	protected float m_TimeMoveCamera = 2f;
 	protected float m_PerfectStackSensibility = 0.07f;
 	protected int m_CountPerfectToResize = 7;
-	protected float m_AmountRezieWhenPerfect = 0.1f;
+	protected float m_AmountResizeWhenPerfect = 0.1f;
 	protected float m_Speed = 2f;
 	protected float m_OffsetCameraY = 14.4f;
 	protected float m_OffsetSizeCam = 1.6f;
@@ -306,10 +306,10 @@ public class Player : MonoBehaviour
 
 	protected void IncSizeCube()
 	{
-		Vector3 cale = Vector3.zero;
+		Vector3 newScale = Vector3.zero;
 		Vector3 diff = Vector3.zero;
 		Vector3 preScale = m_CurrentCube.LocalScale;
-		Vector3 scaleXY = Vector3.zero;
+		Vector3 toCenter = Vector3.zero;
 
 		if (!m_Mute)
 			SoundManager.Instance.PlayOneShot(SoundType.IncSize);
@@ -319,43 +319,43 @@ public class Player : MonoBehaviour
 			case Direction.X:
 				// Growth shifts the block toward the tower centre, so it grows back toward the
 				// origin and not outward.
-				scaleXY.x = m_CurrentCube.PosX >= 0 ? -1 : 1;
+				toCenter.x = m_CurrentCube.PosX >= 0 ? -1 : 1;
 
 				if (m_CurrentCube.PosX == 0)
 				{
-					scaleXY.x = 0;
+					toCenter.x = 0;
 				}
 
-				cale.x = preScale.x + m_AmountRezieWhenPerfect;
-				m_CurrentCube.LocalScale = m_CurrentCube.LocalScale + new Vector3(Mathf.Min(m_AmountRezieWhenPerfect, 1 - preScale.x), 0, 0);
+				newScale.x = preScale.x + m_AmountResizeWhenPerfect;
+				m_CurrentCube.LocalScale = m_CurrentCube.LocalScale + new Vector3(Mathf.Min(m_AmountResizeWhenPerfect, 1 - preScale.x), 0, 0);
 
 				// Past width 1 only the part up to 1 is grown and used for the shift, so the block
 				// comes back toward the origin without overshooting.
-				if (cale.x <= 1)
-					m_CurrentCube.PosX = m_CurrentCube.PosX + m_AmountRezieWhenPerfect / 2 * scaleXY.x;
+				if (newScale.x <= 1)
+					m_CurrentCube.PosX = m_CurrentCube.PosX + m_AmountResizeWhenPerfect / 2 * toCenter.x;
 				else
 				{
 					diff.x = 1 - preScale.x;
-					m_CurrentCube.PosX = m_CurrentCube.PosX + diff.x / 2 * scaleXY.x;
+					m_CurrentCube.PosX = m_CurrentCube.PosX + diff.x / 2 * toCenter.x;
 				}
 				break;
 			case Direction.Z:
-				scaleXY.z = m_CurrentCube.PosZ >= 0 ? -1 : 1;
+				toCenter.z = m_CurrentCube.PosZ >= 0 ? -1 : 1;
 
 				if (m_CurrentCube.PosZ == 0)
 				{
-					scaleXY.z = 0;
+					toCenter.z = 0;
 				}
 
-				cale.z = preScale.z + m_AmountRezieWhenPerfect;
-				m_CurrentCube.LocalScale = m_CurrentCube.LocalScale + new Vector3(0, 0, Mathf.Min(m_AmountRezieWhenPerfect, 1 - preScale.z));
+				newScale.z = preScale.z + m_AmountResizeWhenPerfect;
+				m_CurrentCube.LocalScale = m_CurrentCube.LocalScale + new Vector3(0, 0, Mathf.Min(m_AmountResizeWhenPerfect, 1 - preScale.z));
 
-				if (cale.z <= 1)
-					m_CurrentCube.PosZ += m_AmountRezieWhenPerfect / 2 * scaleXY.z;
+				if (newScale.z <= 1)
+					m_CurrentCube.PosZ += m_AmountResizeWhenPerfect / 2 * toCenter.z;
 				else
 				{
 					diff.z = 1 - preScale.z;
-					m_CurrentCube.PosZ += diff.z / 2 * scaleXY.z;
+					m_CurrentCube.PosZ += diff.z / 2 * toCenter.z;
 				}
 				break;
 		}

@@ -35,7 +35,7 @@ public class PopupPromotion : DotweenPopup
         {
             var json = www.text;
             Debug.Log("Long" + www.text);
-            randomeGame(json);
+            randomGame(json);
         }
         else
         {
@@ -59,17 +59,17 @@ public class PopupPromotion : DotweenPopup
         if (!promotion.enable)
             return null;
 
-        List<GamePromo> G = promotion.Data;
+        List<GamePromo> games = promotion.Data;
 
-        if (G != null)
+        if (games != null)
         {
-            removeSubtraction(ref G);
-            return G;
+            removeUnavailable(ref games);
+            return games;
         }
 
         return null;
     }
-    private void removeSubtraction(ref List<GamePromo> list)
+    private void removeUnavailable(ref List<GamePromo> list)
     {
         int c = list.Count;
         for (int i = c - 1; i >= 0; i--)
@@ -88,7 +88,7 @@ public class PopupPromotion : DotweenPopup
             }
         }
     }
-    private void randomeGame(string json)
+    private void randomGame(string json)
     {
 
         List<GamePromo> games = parseJson(json);
@@ -110,8 +110,8 @@ public class PopupPromotion : DotweenPopup
         yield return www;
         if (www.error == null)
         {
-            Texture2D text = www.texture;
-            Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, text.width, text.height), Vector2.zero);
+            Texture2D texture = www.texture;
+            Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
             onCompleted.Invoke(sprite);
         }
         else
