@@ -8,7 +8,7 @@ public class LikeButton : MonoBehaviour, IPointerClickHandler
     public void Start()
     {
         // Android market scheme pointing at this app's own id.
-        m_Link = "market://details?id=" + Application.identifier;
+        m_Link = Config.ANDROID_URL + Application.identifier;
     }
 
     protected void Action()

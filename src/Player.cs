@@ -57,7 +57,7 @@ public class Player : MonoBehaviour
 	protected float m_PerfectStackSensibility = 0.07f;
 	protected int m_CountPerfectToResize = 7;
 	protected float m_AmountResizeWhenPerfect = 0.1f;
-	protected float m_Speed = 2f;
+	protected float m_Speed = MinSpeed;
 	protected float m_OffsetCameraY = 14.4f;
 	protected float m_OffsetSizeCam = 1.6f;
 	protected bool m_HasInternet = true;

@@ -23,7 +23,7 @@ public class PopupRateUs : DotweenPopup
 
     void OnClickedYes()
     {
-        Application.OpenURL($"market://details?id={Application.identifier}");
+        Application.OpenURL(Config.ANDROID_URL + Application.identifier);
         PlayerPrefs.SetInt("NUMOFLEVELPLAYED", -10);
         PlayerPrefs.Save();
         Hide();
